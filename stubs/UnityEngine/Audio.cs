@@ -1,0 +1,22 @@
+// Stand-in for the Unity engine's audio mixer: it keeps its exposed floats and makes no sound.
+using System.Collections.Generic;
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixer : Object
+    {
+        readonly Dictionary<string, float> exposed = new Dictionary<string, float>();
+
+        public bool SetFloat(string name, float value)
+        {
+            exposed[name] = value;
+            return true;
+        }
+
+        public bool GetFloat(string name, out float value) => exposed.TryGetValue(name, out value);
+    }
+
+    public class AudioMixerGroup : Object
+    {
+    }
+}
