@@ -18,7 +18,7 @@ public static class Scenes
     public static readonly string[] BuildList = new[]
         {
             "TitleScreen", "MainMenu", "LevelSelect", "InfiniteLevelSelect", "Credits", "LoadScreen",
-            "Level01-BreakableTerrainPlayer", "Level01-BreakableTerrainLine", "Splash",
+            "Level01-BreakableTerrainPlayer", "Level01-BreakableTerrainLine", "Splash", "EndScreen", "InfiniteLevel",
         }.Concat(Levels).ToArray();
 
     /// <summary>Hands the build list and the builders to the engine stand-in.</summary>
@@ -41,6 +41,7 @@ public static class Scenes
             case "InfiniteLevelSelect": InfiniteLevelSelect(); break;
             case "Credits": Credits(); break;
             case "LoadScreen": LoadScreen(); break;
+            case "EndScreen": case "InfiniteLevel": break; // none of the scripts here live in them
             default: Level(); break;
         }
     }
@@ -123,7 +124,7 @@ public static class Scenes
         credits.HeaderRowPrefab = Row("HeaderRow", prefabs.transform, 80);
         var scroll = credits.CreditsScrollbar = credits.GetComponent<ScrollRect>();
         scroll.viewport = (RectTransform)Child("Viewport", credits.transform, typeof(RectTransform)).transform;
-        scroll.viewport.sizeDelta = new Vector2(400, 300);
+        scroll.viewport.sizeDelta = new Vector2(400, 200);
         var content = Child("Content", scroll.viewport, typeof(RectTransform), typeof(VerticalLayoutGroup), typeof(ContentSizeFitter));
         credits.ContentTransform = scroll.content = (RectTransform)content.transform;
         credits.OnCreditsFinish = new UnityEvent();
