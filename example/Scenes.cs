@@ -67,9 +67,10 @@ public static class Scenes
         tween.bipEndRotation = new Vector3(0, 0, 10);
         tween.windmillTransform = new GameObject("Windmill").transform;
         tween.windmillEndRotation = new Vector3(0, 0, -360);
+        var canvas = Child("Canvas", null, typeof(RectTransform));
         foreach (var name in new[] { "Music", "SFX" })
         {
-            var toggle = Make<AudioButtonImageToggle>(name, null, typeof(Image), typeof(Button));
+            var toggle = Make<AudioButtonImageToggle>(name, canvas.transform, typeof(Image), typeof(Button));
             toggle.SoundOnImage = Blank("SoundOn");
             toggle.SoundOffImage = Blank("SoundOff");
         }
