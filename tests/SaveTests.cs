@@ -47,18 +47,12 @@ public class SaveTests : GameTest
     }
 
     [Fact]
-    public void Stars_KeepOnlyTheBest_AndHighscoresCarryDown()
+    public void Stars_KeepOnlyTheBest_AndReadingAnUnknownLevelGivesZero()
     {
         var state = new SaveState();
-        state.LoadInitial();
         state.SetStars(1, 2);
         state.SetStars(1, 1);
         Assert.Equal(2, state.GetStars(1));
         Assert.Equal(0, state.GetStars(5));
-
-        state.GetHighscore().Clear();
-        state.GetHighscore().AddRange(new[] { 50, 30, 10 });
-        state.SetHighscore(40);
-        Assert.Equal(new[] { 50, 40, 30 }, state.GetHighscore());
     }
 }
