@@ -202,26 +202,22 @@ namespace DG.Tweening
 
         static Vector3 Lerp(Vector3 from, Vector3 to, float t) => from + (to - from) * t;
 
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
+        /// <summary>Tweens a vector from the value the getter gives when the tween starts.</summary>
+        static Tweener To(UnityEngine.Object target, float duration, Func<Vector3> getter, Action<Vector3> setter, Vector3 endValue) =>
             To(target, duration, () =>
             {
-                var from = target.localScale;
-                return t => target.localScale = Lerp(from, endValue, t);
+                var from = getter();
+                return t => setter(Lerp(from, endValue, t));
             });
+
+        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration) =>
+            To(target, duration, () => target.localScale, v => target.localScale = v, endValue);
 
         public static Tweener DOAnchorPos(this RectTransform target, Vector2 endValue, float duration) =>
-            To(target, duration, () =>
-            {
-                var from = target.anchoredPosition;
-                return t => target.anchoredPosition = Lerp(from, endValue, t);
-            });
+            To(target, duration, () => target.anchoredPosition, v => target.anchoredPosition = v, endValue);
 
         public static Tweener DOAnchorMax(this RectTransform target, Vector2 endValue, float duration) =>
-            To(target, duration, () =>
-            {
-                var from = target.anchorMax;
-                return t => target.anchorMax = Lerp(from, endValue, t);
-            });
+            To(target, duration, () => target.anchorMax, v => target.anchorMax = v, endValue);
 
         public static Tweener DOColor(this Graphic target, Color endValue, float duration) =>
             To(target, duration, () =>
