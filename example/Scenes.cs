@@ -185,7 +185,7 @@ public static class Scenes
         var score = win.GetComponent<StarScoreUI>();
         score.SmallCollected = Make<Text>("Small", win.transform);
         score.BigCollected = Make<Text>("Big", win.transform);
-        score.Stars = Stars(win.transform, false);
+        score.Stars = Stars(win.transform, true);
         score.FilledStar = Blank("FilledStar");
         var fail = Panel("LevelFailedPanel", panels, false, typeof(LevelFailTransition)).GetComponent<LevelFailTransition>();
         Set(fail, "bipPic", Make<Image>("BipPic", fail.transform).rectTransform);
@@ -196,7 +196,7 @@ public static class Scenes
         Panel("SettingsPanel", panels, false);
         var continuePanel = Panel("LevelContinuePanel", panels, false);
         var persisting = Panel("PersistingLevelPanel", panels, true);
-        var big = Stars(persisting.transform, true).AddComponent<BigCollectibleUI>();
+        var big = Stars(persisting.transform, false).AddComponent<BigCollectibleUI>();
         Set(big, "collectedImage", Blank("Collected"));
         Set(big, "uncollectedImage", Blank("Uncollected"));
         var bar = Make<ProgressBar>("ProgressBar", persisting.transform);
