@@ -99,9 +99,7 @@ public static class Scenes
             Child("Label", button.transform, typeof(Text));
             if (level > 1)
                 Child("Lock", button.transform, typeof(Image));
-            var stars = Child("Stars", button.transform);
-            for (int i = 0; i < 3; i++)
-                Child("Star" + i, stars.transform, typeof(Image)).GetComponent<Image>().sprite = Blank("EmptyStar");
+            Stars(button.transform, true);
             return button;
         }).ToArray();
         Make<AnalyticsFunctions>("Analytics");
