@@ -149,12 +149,15 @@ public class LevelTests : GameTest
         Assert.Equal((13f, 7f, -10f), (camera.position.x, camera.position.y, camera.position.z));
 
         var wall = Find<DestroyableWallPlayer>().gameObject;
+        var prefab = wall.GetComponent<DestroyableWallPlayer>().BrokenWall;
+        prefab.SetActive(false);
         wall.SendMessage("OnCollisionEnter2D", new Collision2D(GameObject.FindGameObjectWithTag("Checkpoint").GetComponent<Collider2D>()));
         Assert.True(wall.activeSelf);
         wall.SendMessage("OnCollisionEnter2D", new Collision2D(Tagged("Player").GetComponent<Collider2D>()));
         Assert.False(wall.activeSelf);
         var debris = GameObject.FindGameObjectsWithTag("Untagged").Single(g => g.name == "BrokenWall(Clone)");
         Assert.Equal((60f, 2f), (debris.transform.position.x, debris.transform.position.y));
+        Assert.False(prefab.activeSelf);
 
         EngineHost.Step();
         Assert.NotEqual(13f, camera.position.x);
