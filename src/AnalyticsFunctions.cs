@@ -202,8 +202,7 @@ public class AnalyticsFunctions : MonoBehaviour
 
     private void OnApplicationFocus(bool focus)
     {
-        // The flag keeps the session and quit events to one batch per instance, however often
-        // focus is lost.
+        // The flag keeps the session and quit events to one batch each time focus is lost.
         if (!focus && gameClosedOrMinimized == false)
         {
             GameClosedOrMinimizedEvents();
@@ -213,6 +212,16 @@ public class AnalyticsFunctions : MonoBehaviour
                 LevelQuitEvent();
             }
             gameClosedOrMinimized = true;
+        }
+        else if (focus && gameClosedOrMinimized)
+        {
+            if (currentSceneIsALevel)
+            {
+                // Coming back starts the quit level again, with its timer and same-level flag.
+                LevelStartedEvent();
+                singletonHolder.GetComponent<LevelRestartTracker>().SetStillOnSameLevel(true);
+            }
+            gameClosedOrMinimized = false;
         }
     }
 }

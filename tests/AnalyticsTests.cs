@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using GameAnalyticsSDK;
 using UnityEngine;
 using Xunit;
@@ -55,7 +56,7 @@ public class AnalyticsTests : GameTest
     }
 
     [Fact]
-    public void FocusLoss_SendsTheAdCount_AndInALevelQuitsItOnce()
+    public void FocusLoss_SendsTheAdCount_AndInALevelQuitsItOnce_ComingBackStartsItAgain()
     {
         StartConsented("LevelSelect");
         EngineHost.SendApplicationMessage("OnApplicationFocus", false);
@@ -65,7 +66,6 @@ public class AnalyticsTests : GameTest
         Find<AnalyticsFunctions>().LevelRestartedWithCheckpointEvents();
         int before = GameAnalytics.Events.Count;
         EngineHost.SendApplicationMessage("OnApplicationFocus", false);
-        EngineHost.SendApplicationMessage("OnApplicationFocus", true);
         EngineHost.SendApplicationMessage("OnApplicationFocus", false);
         Assert.Equal(new[]
         {
@@ -76,6 +76,13 @@ public class AnalyticsTests : GameTest
         }, GameAnalytics.Events.Skip(before));
         Assert.Equal(0, LevelTimer.Instance.GetTimePassed());
         Assert.False(Restarts.GetStillOnSameLevel());
+
+        EngineHost.SendApplicationMessage("OnApplicationFocus", true);
+        Assert.Equal("Start:world01:level05:First try", GameAnalytics.Events.Last());
+        Thread.Sleep(20);
+        EngineHost.Step();
+        Find<AnalyticsFunctions>().LevelCompletedEvents();
+        Assert.NotEqual("beaten or fail time:world01:level05:level won:0", GameAnalytics.Events[^3]);
     }
 
     static ConsentWindow OpenMainMenuWithoutConsent()
