@@ -3,8 +3,8 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 
-/// All in one solution for credit roll. If you want it to do something at the end then have OnCreditsFinish set to something
-/// otherwise it deactivates the credits at the end. Begin auto scrolling with the public auto scrolling bool
+/// All in one solution for credit roll. If you want it to do something at the end then have OnCreditsFinish set to something;
+/// either way it deactivates the credits at the end. Begin auto scrolling with the public auto scrolling bool
 public class Credits : MonoBehaviour
 {
     [Tooltip("The text file containing all credits")]
@@ -86,8 +86,8 @@ public class Credits : MonoBehaviour
     }
 
     /// <summary>
-    /// After the delay, scrolling is allowed again, and the finish event fires only if the view is
-    /// still at the bottom.
+    /// After the delay, scrolling is allowed again; if the view is still at the bottom, the finish
+    /// event fires and the credits are deactivated.
     /// </summary>
     IEnumerator HidePanelDelay()
     {
@@ -100,6 +100,7 @@ public class Credits : MonoBehaviour
         if (CreditsScrollbar.verticalNormalizedPosition <= 0)
         {
             OnCreditsFinish.Invoke();
+            gameObject.SetActive(false);
         }
     }
 

@@ -189,7 +189,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Credits_TitleBeforeAnyNameOnlyWarns_AndScrollingBackUpSkipsTheFinish()
+    public void Credits_TitleBeforeAnyNameOnlyWarns_ScrollingBackUpSkipsTheFinish_WithNoListenerTheyHide()
     {
         Start("Credits");
         var credits = Find<Credits>();
@@ -202,5 +202,9 @@ public class MenuTests : GameTest
         EngineHost.Run(2);
         Assert.Equal("Credits", ActiveScene);
         Assert.True(credits.ContentTransform.anchoredPosition.y > 0);
+
+        credits.OnCreditsFinish = new UnityEngine.Events.UnityEvent();
+        EngineHost.Run(10);
+        Assert.False(credits.gameObject.activeSelf);
     }
 }
