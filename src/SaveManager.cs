@@ -39,15 +39,21 @@ public class SaveManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Overwrites the whole save file each time, so every call writes the full current state.
+	/// Replaces the whole save file each time, so every call writes the full current state. It is
+	/// written to a temporary file first, so a save cut off midway leaves the last whole one.
 	/// </summary>
 	public void Save()
 	{
 		BinaryFormatter bf = new BinaryFormatter();
-		FileStream stream = File.Create(Application.persistentDataPath + "/gameInfo.dat");
+		string path = Application.persistentDataPath + "/gameInfo.dat";
+		FileStream stream = File.Create(path + ".tmp");
 
 		bf.Serialize(stream, State);
 		stream.Close();
+		if (File.Exists(path))
+			File.Replace(path + ".tmp", path, null);
+		else
+			File.Move(path + ".tmp", path);
 	}
 
 	public void Load()

@@ -47,6 +47,19 @@ public class SaveTests : GameTest
     }
 
     [Fact]
+    public void SaveCutOffMidway_LeavesTheLastWholeSave()
+    {
+        var save = new GameObject("Save").AddComponent<SaveManager>();
+        save.State.SetLevelReached(3);
+        save.Save();
+        save.State.GetDeaths()["Level03"] = save;
+        Assert.Throws<SerializationException>(save.Save);
+
+        save.Load();
+        Assert.Equal(3, save.State.GetLevelReached());
+    }
+
+    [Fact]
     public void Stars_KeepOnlyTheBest_AndReadingAnUnknownLevelGivesZero()
     {
         var state = new SaveState();
