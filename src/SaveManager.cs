@@ -23,7 +23,16 @@ public class SaveManager : MonoBehaviour
 		else
 			Destroy(gameObject);
 		// Load runs even on a duplicate that is being destroyed, so it reads the file again.
-		Load();
+		try
+		{
+			Load();
+		}
+		catch (SerializationException)
+		{
+			// A save file that can't be read, broken or of another type, gives a fresh state.
+			State = new SaveState();
+			State.LoadInitial();
+		}
 	}
 
 	void OnApplicationQuit()
@@ -46,10 +55,8 @@ public class SaveManager : MonoBehaviour
 	{
 		BinaryFormatter bf = new BinaryFormatter();
 		string path = Application.persistentDataPath + "/gameInfo.dat";
-		FileStream stream = File.Create(path + ".tmp");
-
-		bf.Serialize(stream, State);
-		stream.Close();
+		using (FileStream stream = File.Create(path + ".tmp"))
+			bf.Serialize(stream, State);
 		if (File.Exists(path))
 			File.Replace(path + ".tmp", path, null);
 		else
@@ -65,10 +72,9 @@ public class SaveManager : MonoBehaviour
 		{
 			BinaryFormatter bf = new BinaryFormatter();
 			bf.Binder = new SaveStateBinder();
-			FileStream LoadFile = File.Open(Application.persistentDataPath + "/gameInfo.dat", FileMode.Open);
-
-			State = (SaveState)bf.Deserialize(LoadFile);
-			LoadFile.Close();
+			// The using block closes the file even when reading it fails.
+			using (FileStream LoadFile = File.Open(Application.persistentDataPath + "/gameInfo.dat", FileMode.Open))
+				State = (SaveState)bf.Deserialize(LoadFile);
 		}
 		else
 		{
