@@ -5,6 +5,7 @@ using DG.Tweening;
 public class BigCollectibleUI : MonoBehaviour
 {
     private int count;
+    private int pendingCount;
     private int countAtCheckpoint;
 
     // actual number of big collectibles
@@ -30,13 +31,14 @@ public class BigCollectibleUI : MonoBehaviour
     }
 
     /// <summary>
-    /// The count rises only when the scale tween finishes, so two pickups within 0.1 seconds both
-    /// use the same image slot.
+    /// The count rises only when the scale tween finishes; pickups still tweening are counted
+    /// apart, so two pickups within 0.1 seconds use the next slots.
     /// </summary>
     public void IncrementCount()
     {
-        images[count].transform.DOScale(new Vector3(0.5f, 0.5f, 1f), 0.1f).OnComplete(OnTweenFinish);
-        images[count].sprite = collectedImage;
+        images[count + pendingCount].transform.DOScale(new Vector3(0.5f, 0.5f, 1f), 0.1f).OnComplete(OnTweenFinish);
+        images[count + pendingCount].sprite = collectedImage;
+        pendingCount++;
     }
 
     #region Tween Callback
@@ -46,6 +48,7 @@ public class BigCollectibleUI : MonoBehaviour
     {
         images[count].transform.DOScale(new Vector3(0.4f, 0.4f, 1f), 0.1f);
         count++;
+        pendingCount--;
     }
 
     #endregion
