@@ -56,9 +56,9 @@ public class AudioManager : MonoBehaviour {
         else if (instance != this)
         {
 			Destroy(gameObject);
+			// Only the kept instance subscribes, so no handler runs on a destroyed copy.
+			return;
 		}
-		// Copies also subscribe before being destroyed, so the handler can run on a destroyed
-		// object.
 		SceneManager.sceneLoaded += OnLoadCallback;
 	}
 
