@@ -40,10 +40,9 @@ public class AnalyticsFunctions : MonoBehaviour
         }
         else
         {
-            ConsentManager.OnConsentGiven.AddListener(() =>
-            {
-                GameAnalyticsSDK.GameAnalytics.Initialize();
-            });
+            // Removing it first keeps one listener however many scenes load before consent.
+            ConsentManager.OnConsentGiven.RemoveListener(GameAnalyticsSDK.GameAnalytics.Initialize);
+            ConsentManager.OnConsentGiven.AddListener(GameAnalyticsSDK.GameAnalytics.Initialize);
         }
 
         analyticsFunctionsGameObject = this.gameObject;
