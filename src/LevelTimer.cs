@@ -33,11 +33,8 @@ public class LevelTimer : Singleton<LevelTimer>
 
     public float GetTimePassed()
     {
-        float result = 0f;
         // ElapsedMilliseconds is a long, so the float loses precision only past about 4.6 hours.
-        result = timer.ElapsedMilliseconds;
-
-        return result;
+        return timer.ElapsedMilliseconds;
     }
 
     /// <summary>
@@ -45,10 +42,8 @@ public class LevelTimer : Singleton<LevelTimer>
     /// </summary>
     public float Stop()
     {
-        float result = 0f;
-
         timer.Stop();
-        result = timer.ElapsedMilliseconds;
+        float result = timer.ElapsedMilliseconds;
 
         timer.Reset();
 
