@@ -138,10 +138,7 @@ public class AnalyticsFunctions : MonoBehaviour
     public void LevelCompletedEvents()
     {
         // timer is in milliseconds; dividing by 1000 gives seconds, e.g. 83500 becomes 83.5.
-        float timeToCompleteLevel = analyticsFunctionsGameObject.GetComponent<AnalyticsFunctions>().timer / 1000; // in seconds
-
-        string timeToCompleteLevelString = null;
-        timeToCompleteLevelString = (timer / 1000).ToString();
+        string timeToCompleteLevelString = (timer / 1000).ToString();
 
         GameAnalyticsSDK.GameAnalytics.NewProgressionEvent(GameAnalyticsSDK.GAProgressionStatus.Complete, ("world" + worldNumberString), ("level" + levelNumberString), "level completed");
 
@@ -182,10 +179,7 @@ public class AnalyticsFunctions : MonoBehaviour
     // analytics events for if the player doesn't manage to beat the level
     public void PlayerDiedEvents()
     {
-        float timeToFailLevel = analyticsFunctionsGameObject.GetComponent<AnalyticsFunctions>().timer / 1000; // in seconds
-
-        string timeToFailLevelString = null;
-        timeToFailLevelString = (timer / 1000).ToString();
+        string timeToFailLevelString = (timer / 1000).ToString(); // in seconds
 
         // Only reports; restart counts and the same-level flag stay, so a following reload is
         // still a restart.
