@@ -9,7 +9,6 @@ public class TitleScreenTween : MonoBehaviour {
     public Vector3 windmillEndRotation;
     // Use this for initialization
     void Start () {
-        Vector3 pos = bipTransform.position;
         // Both tweens loop forever. The bip swings back and forth, while the windmill restarts
         // each time so it keeps spinning past 360.
         bipTransform.DORotate(bipEndRotation, 3, RotateMode.Fast).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InOutQuad);
