@@ -4,11 +4,11 @@ using UnityEngine.UI;
 public class LevelSelectControl : MonoBehaviour
 {
     
+    private const int LEVEL_START_OFFSET = 1;
     /// <summary>
     /// Child 1 is the lock icon on locked levels. On the first button, which has no lock, it holds
     /// the stars.
     /// </summary>
-    private const int LEVEL_START_OFFSET = 1;
     private const int LOCK_CHILD_INDEX = 1;
     private const int STAR_CHILD_INDEX = 2;
 
@@ -26,7 +26,7 @@ public class LevelSelectControl : MonoBehaviour
             {
                 // A button at index i stands for level i + 1, which stays locked while that is
                 // beyond the level reached.
-                if(i+1 > lvlReached)
+                if(i + LEVEL_START_OFFSET > lvlReached)
                     levelButtons[i].interactable = false;
                 else
                     levelButtons[i].transform.GetChild(LOCK_CHILD_INDEX).gameObject.SetActive(false);
@@ -34,9 +34,9 @@ public class LevelSelectControl : MonoBehaviour
         }
 
         // Stars are shown only for levels below the level reached, which are taken as completed.
-        for(int i = 0; i < lvlReached-1; i++)
+        for(int i = 0; i < lvlReached - LEVEL_START_OFFSET; i++)
         {
-            int numStars = SaveManager.GetInstance().GetState().GetStars(i + 1);
+            int numStars = SaveManager.GetInstance().GetState().GetStars(i + LEVEL_START_OFFSET);
             GameObject StarChild;
             if (i == 0)
                 StarChild = levelButtons[i].transform.GetChild(LOCK_CHILD_INDEX).gameObject;
