@@ -82,12 +82,9 @@ public class SaveState
         return isSFXOn;
     }
 
-    /// <summary>
-    /// The stored flag means sound effects are on, whatever the parameter is called.
-    /// </summary>
-    public void SetSFXOn(bool sfxMuted)
+    public void SetSFXOn(bool sfxOn)
     {
-        isSFXOn = sfxMuted;
+        isSFXOn = sfxOn;
     }
 
     /// <summary>
