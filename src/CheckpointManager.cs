@@ -92,9 +92,9 @@ public class CheckpointManager : MonoBehaviour
     private void resetCameraAtCheckpoint()
     {
         // Moves the camera target only along x; its height is kept.
-        var nearestCheckpoint = mostRecentCheckpoint.transform.position.x;
+        var checkpointX = mostRecentCheckpoint.transform.position.x;
         cameraTarget.transform
-            .position = new Vector3(nearestCheckpoint,
+            .position = new Vector3(checkpointX,
                                     cameraTarget.transform.position.y,
                                     cameraTarget.transform.position.z);
     }
