@@ -19,7 +19,7 @@ public class AnalyticsTests : GameTest
     }
 
     [Fact]
-    public void Job11_LevelEvents_FirstTryRestartsDeathAndCompletion()
+    public void LevelEvents_FirstTryRestartsDeathAndCompletion()
     {
         StartConsented("Level07");
         Assert.Equal(new[] { "Start:world01:level07:First try" }, GameAnalytics.Events);
@@ -95,7 +95,7 @@ public class AnalyticsTests : GameTest
     }
 
     [Fact]
-    public void Job12_Consent_AskedOnceASession_NoEventsBefore_AllowStartsAnalytics()
+    public void Consent_AskedOnceASession_NoEventsBefore_AllowStartsAnalytics()
     {
         var window = OpenMainMenuWithoutConsent();
         Assert.True(window.Window.activeSelf);

@@ -7,7 +7,7 @@ using Xunit;
 public class AnimationTests : GameTest
 {
     [Fact]
-    public void Job20_TitleScreen_BipSwingsBackAndForth_WindmillKeepsTurning()
+    public void TitleScreen_BipSwingsBackAndForth_WindmillKeepsTurning()
     {
         Load("TitleScreen");
         var title = Find<TitleScreenTween>();
@@ -76,7 +76,7 @@ public class AnimationTests : GameTest
     }
 
     [Fact]
-    public void Job21_AccordionBringsItsParts_ColorImageFollowsThePicker()
+    public void AccordionBringsItsParts_ColorImageFollowsThePicker()
     {
         var accordion = new GameObject("Accordion").AddComponent<Accordion>();
         Assert.NotNull(accordion.GetComponent<VerticalLayoutGroup>());

@@ -15,7 +15,7 @@ public class AudioTests : GameTest
     }
 
     [Fact]
-    public void Job9_Music_MainThemeFadesIn_LevelsSwitchToTheWorldTheme()
+    public void Music_MainThemeFadesIn_LevelsSwitchToTheWorldTheme()
     {
         Load("TitleScreen");
         var audio = AudioManager.GetInstance();
@@ -116,7 +116,7 @@ public class AudioTests : GameTest
     }
 
     [Fact]
-    public void Job10_SoundButtons_ShowTheirSavedSetting_AndToggleFlipsTheImage()
+    public void SoundButtons_ShowTheirSavedSetting_AndToggleFlipsTheImage()
     {
         Load("TitleScreen");
         SaveManager.GetInstance().State.SetSFXOn(false);

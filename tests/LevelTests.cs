@@ -12,7 +12,7 @@ public class LevelTests : GameTest
     public LevelTests() => Start("Level01");
 
     [Fact]
-    public void Job13_Panels_OpenOneAndHideTheOthersButThePersistingOne()
+    public void Panels_OpenOneAndHideTheOthersButThePersistingOne()
     {
         var panels = Find<PanelSwitch>();
         var all = panels.GetComponentsInChildren<Transform>(true).Skip(1).Where(t => t.parent == panels.transform).ToList();
@@ -30,7 +30,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Job14_Pause_StopsPlayerDummyTimerAndBackgrounds_UnpauseResumesThem()
+    public void Pause_StopsPlayerDummyTimerAndBackgrounds_UnpauseResumesThem()
     {
         var pause = Find<Pause>();
         var bodies = new[] { Tagged("Player"), Tagged("CameraFollowObject") }.Select(g => g.GetComponent<Rigidbody2D>()).ToArray();
@@ -58,7 +58,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Job15_Checkpoint_TouchMarksIt_ResetBringsEverythingBackThere()
+    public void Checkpoint_TouchMarksIt_ResetBringsEverythingBackThere()
     {
         var player = Tagged("Player");
         var checkpoint = GameObject.FindGameObjectsWithTag("Checkpoint")[0];
@@ -102,7 +102,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Job16_BigCollectibles_PickupTweensTheSlotAndCountsWhenItEnds()
+    public void BigCollectibles_PickupTweensTheSlotAndCountsWhenItEnds()
     {
         var big = Find<BigCollectibleUI>();
         big.InitializeBigCollectUI(3);
@@ -128,7 +128,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Job17_ProgressBar_MapsTheWayToTheGoalOntoTheBar_AndStopsPastIt()
+    public void ProgressBar_MapsTheWayToTheGoalOntoTheBar_AndStopsPastIt()
     {
         var bar = Find<ProgressBar>();
         bar.Player.transform.position = new Vector3(25, 0, 0);
@@ -140,7 +140,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Job18_CameraFollows_WallHitShakesItAndLeavesDebris()
+    public void CameraFollows_WallHitShakesItAndLeavesDebris()
     {
         var camera = Camera.main.transform;
         Tagged("Player").transform.position = new Vector3(10, 0, 0);
@@ -168,7 +168,7 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void Job19_Backgrounds_CoverTheScreen_ScrollAndLeapfrog()
+    public void Backgrounds_CoverTheScreen_ScrollAndLeapfrog()
     {
         var group = Find<BackgroundController>().transform;
         Assert.Equal(8.89f, group.localScale.x, 2);

@@ -10,7 +10,7 @@ public class MenuTests : GameTest
     static SaveState State => SaveManager.GetInstance().GetState();
 
     [Fact]
-    public void Job2_LevelSelect_UnlocksReachedLevelsAndFillsTheirStars()
+    public void LevelSelect_UnlocksReachedLevelsAndFillsTheirStars()
     {
         Load("TitleScreen");
         State.SetLevelReached(3);
@@ -32,7 +32,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job3_GoToLevelNum_ShowsTheLoadOnTheBarThenOpensTheLevel()
+    public void GoToLevelNum_ShowsTheLoadOnTheBarThenOpensTheLevel()
     {
         Start("LevelSelect");
         Find<SceneLoader>().GoToLevelNum(3);
@@ -112,7 +112,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job4_Splash_FadesInThenOutWhileGrowing_ThenOpensTheFirstScene()
+    public void Splash_FadesInThenOutWhileGrowing_ThenOpensTheFirstScene()
     {
         Load("Splash");
         var logo = Find<SplashScreen>().logo;
@@ -129,7 +129,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job5_DeathCounter_StartsNewLevelsAtZeroAndShowsSavedDeaths()
+    public void DeathCounter_StartsNewLevelsAtZeroAndShowsSavedDeaths()
     {
         Start("Level03");
         Assert.Equal("Deaths: 0", Find<DeathCounterUI>().GetComponent<Text>().text);
@@ -141,7 +141,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job6_StarScore_ShowsCountsAndFillsEarnedStars()
+    public void StarScore_ShowsCountsAndFillsEarnedStars()
     {
         Start("Level02");
         Find<PanelSwitch>().OpenWinPanel();
@@ -154,7 +154,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job7_HighScores_NewScoreIsRankedAndShown()
+    public void HighScores_NewScoreIsRankedAndShown()
     {
         Load("TitleScreen");
         State.GetHighscore().Clear();
@@ -167,7 +167,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void Job8_Credits_RowsFromTheText_ScrollUp_ThenLeaveAfterTheDelay()
+    public void Credits_RowsFromTheText_ScrollUp_ThenLeaveAfterTheDelay()
     {
         Start("Credits");
         var credits = Find<Credits>();

@@ -8,7 +8,7 @@ using Xunit;
 public class SaveTests : GameTest
 {
     [Fact]
-    public void Job1_DefaultsWithoutFile_ProgressComesBackAfterQuit()
+    public void DefaultsWithoutFile_ProgressComesBackAfterQuit()
     {
         var state = new GameObject("Save").AddComponent<SaveManager>().GetState();
         Assert.Equal(1, state.GetLevelReached());
